@@ -1,0 +1,7 @@
+namespace BusinessLogicLayer
+{
+    public class DBConnectionBL
+    {
+        public static string SetConnectionString { get; set; }
+    }
+}
