@@ -37,12 +37,12 @@ public partial class ExecutiveDashboard : System.Web.UI.Page
                 Response.Cookies.Add(new HttpCookie(FormsAuthentication.FormsCookieName,
                                 FormsAuthentication.Encrypt(tkt))
                 );
-                HiddenField HidType = (HiddenField)this.Page.Master.FindControl("hdfExecutive_id");
+                HiddenField hdfExecutive_id = (HiddenField)this.Page.Master.FindControl("hdfExecutive_id");
                 HiddenField HidToken = (HiddenField)this.Page.Master.FindControl("TokenRights");
                 HiddenField hdfAppMode = (HiddenField)this.Page.Master.FindControl("hdfAppMode");
                 HiddenField hdfUserName = (HiddenField)this.Page.Master.FindControl("hdfUserName");
 
-                HidType.Value = objUrlMsg.GetParam("ExecutiveUserID", "");
+                hdfExecutive_id.Value = objUrlMsg.GetParam("ExecutiveUserID", "");
                 HidToken.Value = objUrlMsg.GetParam("TokenRights", "");
                 hdfAppMode.Value = objUrlMsg.GetParam("AppMode", "");
                 hdfUserName.Value = objUrlMsg.GetParam("ExecutiveUserName", "");
@@ -56,13 +56,13 @@ public partial class ExecutiveDashboard : System.Web.UI.Page
 
                 string userdata = tkt.UserData;
                 objUrlMsg = new URLMessage(userdata);
-                HiddenField HidType = (HiddenField)this.Page.Master.FindControl("hdfExecutive_id");
+                HiddenField hdfExecutive_id = (HiddenField)this.Page.Master.FindControl("hdfExecutive_id");
                 HiddenField HidToken = (HiddenField)this.Page.Master.FindControl("TokenRights");
                 HiddenField hdfAppMode = (HiddenField)this.Page.Master.FindControl("hdfAppMode");
                 HiddenField hdfUserName = (HiddenField)this.Page.Master.FindControl("hdfUserName");
 
                 hdfUserName.Value = objUrlMsg.GetParam("ExecutiveUserName", "");
-                HidType.Value = objUrlMsg.GetParam("ExecutiveUserID", "");
+                hdfExecutive_id.Value = objUrlMsg.GetParam("ExecutiveUserID", "");
                 HidToken.Value = objUrlMsg.GetParam("TokenRights", "");
                 hdfAppMode.Value = objUrlMsg.GetParam("AppMode", "");
             }
