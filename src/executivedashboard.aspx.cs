@@ -26,7 +26,7 @@ public partial class ExecutiveDashboard : System.Web.UI.Page
 
                 int TokenEndTime = TokenTime == "" ? 20 : Convert.ToInt32(TokenTime);
                 FormsAuthenticationTicket tkt = new FormsAuthenticationTicket(1,
-                            objUrlMsg.GetParam("ExecutiveUserName", "").ToString(),
+                            objUrlMsg.GetParam("ExecutiveUserName", ""),
                            DateTime.Now,
                            DateTime.Now.AddMinutes(TokenEndTime),
                            false,
