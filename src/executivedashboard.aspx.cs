@@ -54,8 +54,7 @@ public partial class ExecutiveDashboard : System.Web.UI.Page
                 FormsIdentity id = (FormsIdentity)User.Identity;
                 FormsAuthenticationTicket tkt = id.Ticket;
 
-                string userdata = tkt.UserData;
-                objUrlMsg = new URLMessage(userdata);
+                objUrlMsg = new URLMessage(tkt.UserData);
                 HiddenField hdfExecutive_id = (HiddenField)this.Page.Master.FindControl("hdfExecutive_id");
                 HiddenField HidToken = (HiddenField)this.Page.Master.FindControl("TokenRights");
                 HiddenField hdfAppMode = (HiddenField)this.Page.Master.FindControl("hdfAppMode");
